@@ -48,7 +48,6 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			gameObject.SendMessage(methodName, value, options);
