@@ -80,25 +80,19 @@ public class EarthTests {
 	}
 
 	[Fact]
-	public void ACountryOfNoPlayerShowsItsHistoryAndPlayGoesOn() {
+	public void ACountryOfNoPlayerShowsItsHistoryWhichANewOneReplacesAndPlayGoesOn() {
 		Start();
 		Camera.main.SendMessage("HitCountry", new CountryHit { country = 1, left = 0, total = 90 });
-		Commands("frames 30");
+		Commands("frames 100");
 		Assert.Contains(GUI.drawn, d => d.StartsWith("Label \"China\""));
 		Assert.Single(Named("Canon(Clone)"));
 		Assert.False(Find("/Main Camera/God").active);
 		Assert.Equal(128, Health(1));
-	}
-
-	[Fact]
-	public void ANewHistoryReplacesTheOneShowingWhichGoesAfterFadeIn8sAndFadeOut() {
-		Start();
-		Camera.main.SendMessage("HitCountry", new CountryHit { country = 1, left = 0, total = 90 });
-		Commands("frames 100");
 		Camera.main.SendMessage("HitCountry", new CountryHit { country = 7, left = 0, total = 90 });
 		Commands("frames 400");
 		Assert.Contains(GUI.drawn, d => d.StartsWith("Label \"Japan\"") && d.EndsWith("alpha 1"));
 		Assert.DoesNotContain(GUI.drawn, d => d.Contains("China"));
+		// Gone after fade in, 8 s and fade out.
 		Commands("frames 60");
 		Assert.Empty(GUI.drawn);
 	}
