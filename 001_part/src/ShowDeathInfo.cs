@@ -7,18 +7,20 @@ public class ShowDeathInfo:MonoBehaviour
     private string text;
     private float alpha;
     private float fadeTime;
+    private int shown;
     public ShowDeathInfo()
     {
         text = null;
         alpha = 0;
         fadeTime = 0.5f;
+        shown = 0;
     }
     
     public IEnumerator DoShow(string t)
     {
-        // Stops any DoShow started by name, so a new message replaces the one showing.
-        if (text != null)
-            StopCoroutine("DoShow");
+        // Each DoShow takes the next number; an older one sees it and ends, so a new message
+        // replaces the one showing.
+        int mine = ++shown;
         text = t;
         float rt = fadeTime;
         while (rt > (0))
@@ -28,16 +30,22 @@ public class ShowDeathInfo:MonoBehaviour
             // can overshoot past 1, hence the clamp below.
             alpha = (1 - (rt / fadeTime));
             yield return null;
+            if (mine != shown)
+                yield break;
         }
         alpha = 1;
         // Stays fully opaque for 8 seconds.
         yield return new WaitForSeconds(((float)(8)));
+        if (mine != shown)
+            yield break;
         rt = fadeTime;
         while (rt > (0))
         {
             rt -= Time.deltaTime;
             alpha = (rt / fadeTime);
             yield return null;
+            if (mine != shown)
+                yield break;
         }
         // Null hides the label in OnGUI.
         text = null;

@@ -310,7 +310,7 @@ public class Earth : MonoBehaviour {
 		}
 		// Hit and miss sounds differ; each array must be non-empty or indexing fails.
 		AudioClip[] clips = (list.Count > 0) ? this.audioEnds : this.audioEndsMiss; 
-		AudioSource.PlayClipAtPoint (clips[Random.Range (0, clips.Length)], pos, 1.0f);
+		AudioSource.PlayClipAtPoint (clips[Random.Range (0, clips.Length)], transform.TransformPoint (pos), 1.0f);
 	}
 	
 	public GameObject indicator;

@@ -62,10 +62,8 @@ namespace UnityEngine {
 
 		class Routine {
 			public MonoBehaviour owner;
-			public string name;
 			public IEnumerator steps;
 			public float resume;
-			public bool stopped;
 		}
 		static List<Routine> routines = new List<Routine>();
 
@@ -86,17 +84,10 @@ namespace UnityEngine {
 
 		public void StartCoroutine(string methodName, object value) {
 			var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Run(new Routine { owner = this, name = methodName, steps = (IEnumerator)m.Invoke(this, new[] { value }) });
+			Run(new Routine { owner = this, steps = (IEnumerator)m.Invoke(this, new[] { value }) });
 		}
 
-		public void StopCoroutine(string methodName) {
-			foreach (var r in routines)
-				if (r.owner == this && r.name == methodName)
-					r.stopped = true;
-		}
-
-		// The first step runs at once, before the routine is listed, so a StopCoroutine in it
-		// stops only the older ones.
+		// The first step runs at once.
 		static void Run(Routine r) {
 			if (Step(r))
 				routines.Add(r);
@@ -113,7 +104,7 @@ namespace UnityEngine {
 		// A routine whose object is off or gone is dropped.
 		internal static void StepAll() {
 			foreach (var r in routines.ToArray())
-				if (r.stopped || !r.owner || !r.owner.gameObject.active || (Time.time >= r.resume && !Step(r)))
+				if (!r.owner || !r.owner.gameObject.active || (Time.time >= r.resume && !Step(r)))
 					routines.Remove(r);
 		}
 	}
@@ -252,11 +243,11 @@ namespace UnityEngine {
 		}
 
 		public Vector3 position {
-			get { return parent ? parent.ToWorld(localPosition) : localPosition; }
+			get { return parent ? parent.TransformPoint(localPosition) : localPosition; }
 			set { localPosition = parent ? parent.InverseTransformPoint(value) : value; }
 		}
 
-		Vector3 ToWorld(Vector3 p) { return parent ? parent.ToWorld(ToParent(p)) : ToParent(p); }
+		public Vector3 TransformPoint(Vector3 p) { return parent ? parent.TransformPoint(ToParent(p)) : ToParent(p); }
 
 		public Vector3 InverseTransformPoint(Vector3 position) {
 			var p = Quaternion.Inverse(localRotation) * ((parent ? parent.InverseTransformPoint(position) : position) - localPosition);
