@@ -10,15 +10,15 @@ using System.Collections.Generic;
 public class Earth : MonoBehaviour {
 	public void Start () {
 		CalculatePieces();
-		// 17 country slots; Country values are assumed to be 0..16.
-		countryPieces   = new ArrayList[17];
-		countryPieceCount = new int[17];
-		for (int i=0; i<17; i++) {
+		// One slot per Country value below Last.
+		countryPieces   = new ArrayList[(int)Country.Last];
+		countryPieceCount = new int[(int)Country.Last];
+		for (int i=0; i<(int)Country.Last; i++) {
 			ArrayList my = new ArrayList ();
 			countryPieces[i] = my;
 			Country c = (Country)i;
 			for (int j=0; j<pieceCountries.Length;j++) {
-				ArrayList possible = pieceCountries[j] as ArrayList;
+				ArrayList possible = pieceCountries[j];
 				if (possible.Contains (c)) {
 					// A piece index is listed once per country even if several samples hit it.
 					if (!my.Contains (j)) {
@@ -146,7 +146,7 @@ public class Earth : MonoBehaviour {
 			newuv[nvidx+7] = uv0;
 			newuv[nvidx+8] = miduv;
 			for (int k=0; k<9;k++) {
-				newtris[i*9+k] = (int)(i*9+k);
+				newtris[i*9+k] = i*9+k;
 			}
 		}
 		mesh.vertices  = newverts;
@@ -230,13 +230,13 @@ public class Earth : MonoBehaviour {
 			
 			// Seven samples (corners, edge midpoints, centre) so a piece straddling a border
 			// counts for every country it touches.
-			c = (Country)CountryFromUV(uv0); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV(uv1); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV(uv2); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV((uv0 + uv1) * 0.5f); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV((uv1 + uv2) * 0.5f); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV((uv2 + uv0) * 0.5f); if (!list.Contains (c)) list.Add (c);
-			c = (Country)CountryFromUV((uv0 + uv1 + uv2) /3); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV(uv0); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV(uv1); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV(uv2); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV((uv0 + uv1) * 0.5f); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV((uv1 + uv2) * 0.5f); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV((uv2 + uv0) * 0.5f); if (!list.Contains (c)) list.Add (c);
+			c = CountryFromUV((uv0 + uv1 + uv2) /3); if (!list.Contains (c)) list.Add (c);
 			pieceCountries[ci] = list;
 		}
 		
@@ -276,10 +276,10 @@ public class Earth : MonoBehaviour {
 			// Pieces within 0.08 local units of the hit are removed.
 			if ((pieceCenters[i] - pos).sqrMagnitude < sqradius) {
 				ExplodePiece (i);
-				ArrayList countries =  pieceCountries[i] as ArrayList;
+				ArrayList countries =  pieceCountries[i];
 				foreach (Country countryi in countries) {
 					if (countryi == Country.None) continue;
-					var liveCountryPieces = countryPieces[(int)countryi] as ArrayList;
+					var liveCountryPieces = countryPieces[(int)countryi];
 					var before = liveCountryPieces.Count;
 					// Count check makes a piece already destroyed by an earlier hit not count
 					// again.
