@@ -23,26 +23,26 @@ public class ShowDeathInfo:MonoBehaviour
         int mine = ++shown;
         text = t;
         float rt = fadeTime;
-        while (rt > (0))
+        while (rt > 0)
         {
             rt -= Time.deltaTime;
             // Fades in from 0 to 1 over fadeTime; e.g. rt 0.25 of 0.5 gives 0.5. The last frame
             // can overshoot past 1, hence the clamp below.
-            alpha = (1 - (rt / fadeTime));
+            alpha = 1 - rt / fadeTime;
             yield return null;
             if (mine != shown)
                 yield break;
         }
         alpha = 1;
         // Stays fully opaque for 8 seconds.
-        yield return new WaitForSeconds(((float)(8)));
+        yield return new WaitForSeconds(8);
         if (mine != shown)
             yield break;
         rt = fadeTime;
-        while (rt > (0))
+        while (rt > 0)
         {
             rt -= Time.deltaTime;
-            alpha = (rt / fadeTime);
+            alpha = rt / fadeTime;
             yield return null;
             if (mine != shown)
                 yield break;
@@ -58,7 +58,7 @@ public class ShowDeathInfo:MonoBehaviour
         double w = Screen.width*0.5;
         double h = Screen.height*0.6;
         // Box half the screen wide and 60% high, starting a quarter across and a fifth down.
-        Rect r = new Rect(((float)(Screen.width*0.25)), ((float)(Screen.height*0.2)), ((float)(w)), ((float)(h)));
+        Rect r = new Rect((float)(Screen.width*0.25), (float)(Screen.height*0.2), (float)w, (float)h);
         // Four black copies one pixel off diagonally form an outline; the white label is drawn
         // last at the centre.
         GUI.color = new Color(0, 0, 0, alpha);

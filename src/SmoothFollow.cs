@@ -31,17 +31,16 @@ public class SmoothFollow:MonoBehaviour
         float currentHeight = this.transform.position.y;
         // Moves damping * deltaTime of the gap each frame, e.g. 3 * 0.016 ≈ 5%. LerpAngle takes
         // the short way across 0/360.
-        currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, ((float)(rotationDamping*Time.deltaTime)));
-        currentHeight = Mathf.Lerp(currentHeight, wantedHeight, ((float)(heightDamping*Time.deltaTime)));
+        currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping*Time.deltaTime);
+        currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping*Time.deltaTime);
         // Only yaw is followed; the target's pitch and roll are ignored.
         Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
         this.transform.position = target.position;
         this.transform.position -= currentRotation*Vector3.forward*distance;
         // The position is a copy, so y is set on a local and written back.
-        float tempVarA = currentHeight;
-        Vector3 tempVarB = this.transform.position;
-        tempVarB.y = tempVarA;
-        this.transform.position = tempVarB;
+        Vector3 position = this.transform.position;
+        position.y = currentHeight;
+        this.transform.position = position;
         this.transform.LookAt(target);
     }
     
