@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class FireIndicator : MonoBehaviour {
 
-	public FireIndicator () {
-	}
-
 	// Update is called once per frame
 	public void Update () {
 		var mylinerenderer = GetComponent(typeof(LineRenderer)) as LineRenderer;

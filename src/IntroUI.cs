@@ -26,16 +26,13 @@ public class IntroUI : MonoBehaviour {
 		LaunchDemoRocket(new Vector3(0,0,3).normalized*4.5f,new Vector3(1,1,0.2f).normalized,3.5f);
 	}
 
-	/// <summary>
-	/// Arguments are boxed, so callers must pass a Vector3, Vector3 and float or the casts throw.
-	/// </summary>
-	public void LaunchDemoRocket(object pos, object dir, object pw) {
-		var rocket=(GameObject)Instantiate(rocketPrefab, (Vector3)pos, Quaternion.AngleAxis(0,(Vector3)dir));
+	public void LaunchDemoRocket(Vector3 pos, Vector3 dir, float pw) {
+		var rocket=(GameObject)Instantiate(rocketPrefab, pos, Quaternion.AngleAxis(0,dir));
 
 		// The prefab must carry a RocketScript component, or th is null and the next line throws.
 		var th=(RocketScript)rocket.GetComponent("RocketScript");
-		th.speedDirection=(Vector3)dir;
-		th.speed=(float)pw;
+		th.speedDirection=dir;
+		th.speed=pw;
 		th.Init(false);
 	}
 
